@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace AI.BehaviourTree
+{
+	public class Tree : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class IConditional : MonoBehaviour
+{
+	void Start()
+	{
+	}
+
+	void Update()
+	{
+	}
+}

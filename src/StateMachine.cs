@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class StateMachine : MonoBehaviour
+{
+	void Awake()
+	{
+	}
+
+	void Update()
+	{
+	}
+}
