@@ -1,0 +1,4 @@
+namespace AD
+{
+	public enum AdType { banner, rectangle, interstitial }
+}

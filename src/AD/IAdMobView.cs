@@ -1,0 +1,6 @@
+namespace AD
+{
+	public interface IAdMobView : IAdView
+	{
+	}
+}

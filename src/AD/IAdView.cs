@@ -1,0 +1,9 @@
+namespace AD
+{
+	/// <summary>
+	/// Every ad object; AdManager keeps them in one list.
+	/// </summary>
+	public interface IAdView
+	{
+	}
+}

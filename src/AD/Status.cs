@@ -1,0 +1,4 @@
+namespace AD
+{
+	public enum Status { init, ready, play, complete, close, failed }
+}

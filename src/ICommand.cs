@@ -1,0 +1,9 @@
+/// <summary>
+/// 取り消しできる操作
+/// </summary>
+public interface ICommand
+{
+	void Action();
+	void Undo();
+	void Redo();
+}
