@@ -23,6 +23,11 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// All that the game has printed.
+	/// </summary>
+	protected string Log => log.ToString();
+
+	/// <summary>
 	/// Runs the player's commands and returns what the game printed meanwhile.
 	/// </summary>
 	protected string Run(params string[] commands)
@@ -50,6 +55,15 @@ public abstract class GameTest : IDisposable
 	{
 		GameData.game_data.user_stage_data[index].locked = false;
 		Run("click btn_start", "click stage_item(Clone) " + index);
+	}
+
+	/// <summary>
+	/// PlayStage, then a drawn line, the answer and the result.
+	/// </summary>
+	protected void PlayToResult(int index)
+	{
+		PlayStage(index);
+		Run("click btn_tutorial_close", "draw 300 800 700 1200", "click btn_answer", "click btn_answer_check_ok", "click btn_answer_result");
 	}
 
 	public void Dispose()

@@ -1,6 +1,7 @@
-// Stand-in for the Google Mobile Ads SDK: banners and interstitials that load at once (or fail for an
-// empty or "unexpected_platform" unit id) and print what they are asked to do.
+// Stand-in for the Google Mobile Ads SDK: banners and interstitials that load on the next frame (or fail
+// for an empty or "unexpected_platform" unit id) and print what they are asked to do.
 using System;
+using System.Collections;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -41,9 +42,33 @@ namespace GoogleMobileAds.Api
 
 		protected AdBase(string adUnitId) { unit_id = adUnitId; }
 
+		// The SDK answers later, on the next frame, through a runner that lives across scenes; a
+		// destroyed ad answers no more.
+		class Runner : MonoBehaviour { }
+		static Runner runner;
+		bool destroyed;
+
+		protected void Later(Action action)
+		{
+			if (runner == null) {
+				var go = new GameObject("[Ads]");
+				UnityEngine.Object.DontDestroyOnLoad(go);
+				runner = go.AddComponent<Runner>();
+			}
+			runner.StartCoroutine(NextFrame(action));
+		}
+
+		IEnumerator NextFrame(Action action)
+		{
+			yield return null;
+			if (!destroyed) action();
+		}
+
 		protected void Print(string what) { Debug.Log(string.Format("[Ads] {0} {1} ({2})", GetType().Name, what, unit_id)); }
 
-		public void LoadAd(AdRequest request)
+		public void LoadAd(AdRequest request) { Later(Load); }
+
+		void Load()
 		{
 			if (string.IsNullOrEmpty(unit_id) || unit_id == "unexpected_platform") {
 				Print("failed to load");
@@ -58,11 +83,13 @@ namespace GoogleMobileAds.Api
 		protected void OpenAndClose()
 		{
 			if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
-			Print("closed by the viewer");
-			if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+			Later(() => {
+				Print("closed by the viewer");
+				if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+			});
 		}
 
-		public void Destroy() { Print("destroyed"); }
+		public void Destroy() { Print("destroyed"); destroyed = true; }
 	}
 
 	public class BannerView : AdBase
