@@ -91,10 +91,20 @@ public static class Player
 		return true;
 	}
 
+	/// <summary>
+	/// The event system's part: each handler on the object gets the event, and an exception in one
+	/// is logged, as Unity does.
+	/// </summary>
 	static void Send<T>(GameObject target, Action<T> action)
 	{
-		foreach(var h in target.GetComponents<T>())
-			action(h);
+		foreach(var h in target.GetComponents<T>()) {
+			try {
+				action(h);
+			}
+			catch(Exception e) {
+				Debug.LogError(e);
+			}
+		}
 	}
 
 	static void Show()
