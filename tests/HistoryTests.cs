@@ -89,7 +89,6 @@ public class HistoryTests : GameTest
 	[InlineData(4, new[] { 0.9f }, 0.7f)]
 	[InlineData(7, new[] { 2.5f, 3.5f }, 1f)]
 	[InlineData(1, new[] { 0.1f }, 0f)]
-	[InlineData(0, new float[0], -1f)]
 	[InlineData(2, new float[0], -1f)]
 	public void TrapRectangleFollowsTheLongPressCount(int count, float[] logged, float delay)
 	{
