@@ -449,7 +449,6 @@ namespace UnityEngine
 		internal AsyncOperation(bool done) { isDone = done; }
 		internal void Complete() => isDone = true;
 		public bool isDone { get; private set; }
-		public float progress => isDone ? 1f : 0f;
 	}
 
 	public abstract class CustomYieldInstruction : IEnumerator
@@ -463,18 +462,11 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name { get; internal set; }
-	}
-
 	public static class SceneManager
 	{
 		/// <summary>
 		/// Takes effect at the end of the frame.
 		/// </summary>
 		public static void LoadScene(string sceneName) => Engine.RequestLoad(sceneName);
-		public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.RequestLoad(sceneName);
-		public static Scene GetActiveScene() => new Scene { name = Engine.SceneName };
 	}
 }

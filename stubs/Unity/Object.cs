@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original) => Clone(original);
 		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original);
 		public static void Destroy(Object obj) => Engine.Destroy(obj);
-		public static void DestroyImmediate(Object obj) => Engine.Destroy(obj);
 
 		/// <summary>
 		/// Keeps the root of the object's tree across scene loads.
@@ -254,8 +253,6 @@ namespace UnityEngine
 		/// Runs the first step at once, the rest in the frames that follow.
 		/// </summary>
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.routine == routine);
-		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
 		public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
 	}
 
@@ -291,8 +288,6 @@ namespace UnityEngine
 		}
 		public Transform parent { get => parentValue; set => SetParent(value); }
 		public Transform root => parentValue is null ? this : parentValue.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		public void SetParent(Transform parent) => SetParent(parent, true);

@@ -81,7 +81,6 @@ namespace UnityEngine.EventSystems
 
 	public abstract class UIBehaviour : MonoBehaviour
 	{
-		public virtual bool IsActive() => isActiveAndEnabled;
 	}
 }
 
@@ -90,7 +89,6 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		public Color color { get; set; } = Color.white;
-		public bool raycastTarget { get; set; } = true;
 		public RectTransform rectTransform => transform;
 	}
 
@@ -111,14 +109,11 @@ namespace UnityEngine.UI
 
 		public virtual string text { get => value; set => this.value = value; }
 		public Font font { get; set; }
-		public int fontSize { get; set; } = 14;
 	}
 
 	public struct SpriteState
 	{
-		public Sprite highlightedSprite { get; set; }
 		public Sprite pressedSprite { get; set; }
-		public Sprite disabledSprite { get; set; }
 	}
 
 	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
@@ -132,7 +127,6 @@ namespace UnityEngine.UI
 		/// </summary>
 		public Image image { get => targetGraphic as Image ?? GetComponent<Image>(); set => targetGraphic = value; }
 
-		public virtual bool IsInteractable() => interactable;
 		public virtual void OnPointerDown(PointerEventData eventData) { }
 		public virtual void OnPointerUp(PointerEventData eventData) { }
 	}

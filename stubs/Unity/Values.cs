@@ -94,17 +94,12 @@ namespace UnityEngine
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-		public float xMin => x;
-		public float yMin => y;
-		public float xMax => x + width;
-		public float yMax => y + height;
 
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
 	}
 
 	public static class Mathf
 	{
-		public const float PI = MathF.PI;
 		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 		public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
 		public static float Clamp01(float value) => Clamp(value, 0f, 1f);
@@ -115,13 +110,7 @@ namespace UnityEngine
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
-		public static float Sqrt(float f) => MathF.Sqrt(f);
 		public static float Round(float f) => MathF.Round(f);
-		public static float Floor(float f) => MathF.Floor(f);
-		public static float Ceil(float f) => MathF.Ceiling(f);
-		public static int RoundToInt(float f) => (int)MathF.Round(f);
-		public static int FloorToInt(float f) => (int)MathF.Floor(f);
-		public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
 	}
 
 	/// <summary>
@@ -155,7 +144,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) => Console.Out.WriteLine(Text(message));
 		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-		public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + Text(message));
 		public static void LogError(object message) => Console.Out.WriteLine("Error: " + Text(message));
 		static string Text(object message) => message?.ToString() ?? "Null";
 	}
@@ -209,12 +197,6 @@ namespace UnityEngine
 		public SpaceAttribute(float height) { this.height = height; }
 	}
 
-	public class TooltipAttribute : PropertyAttribute
-	{
-		public readonly string tooltip;
-		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-	}
-
 	public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
 
 	[AttributeUsage(AttributeTargets.Method)]
@@ -229,7 +211,6 @@ namespace UnityEngine
 	public sealed class CreateAssetMenuAttribute : Attribute
 	{
 		public string menuName { get; set; }
-		public string fileName { get; set; }
 		public int order { get; set; }
 	}
 

@@ -23,7 +23,6 @@ namespace UnityEngine
 		{
 			public byte[] data;
 			public string error;
-			public long code;
 			public bool failed;
 		}
 
@@ -34,11 +33,10 @@ namespace UnityEngine
 					using var response = client.Send(new HttpRequestMessage(HttpMethod.Get, url));
 					using var stream = new MemoryStream();
 					response.Content.ReadAsStream().CopyTo(stream);
-					long code = (long)response.StatusCode;
-					return new Result { data = stream.ToArray(), code = code, error = response.IsSuccessStatusCode ? null : "HTTP/1.1 " + code + " " + response.ReasonPhrase };
+					return new Result { data = stream.ToArray(), error = response.IsSuccessStatusCode ? null : "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase };
 				}
 				string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? url.Substring(7) : url;
-				return new Result { data = File.ReadAllBytes(path), code = 200 };
+				return new Result { data = File.ReadAllBytes(path) };
 			}
 			catch (Exception e) {
 				return new Result { data = Array.Empty<byte>(), error = e.Message, failed = true };
@@ -89,7 +87,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
 		public void Dispose() { }
 	}
 }
@@ -108,30 +105,22 @@ namespace UnityEngine.Networking
 
 		public string url { get; set; }
 		public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
-		public bool isDone { get; private set; }
-		public bool isNetworkError { get; private set; }
-		public bool isHttpError => responseCode >= 400;
-		public bool isError => isNetworkError;
+		public bool isError { get; private set; }
 		public string error { get; private set; }
-		public long responseCode { get; private set; }
-
-		public AsyncOperation Send() => SendWebRequest();
 
 		/// <summary>
-		/// Performs the request at once; the operation returned is already done.
+		/// Performs the request at once; the operation returned is already done. An HTTP error
+		/// status sets error, but only a failed request is isError.
 		/// </summary>
-		public AsyncOperation SendWebRequest()
+		public AsyncOperation Send()
 		{
 			var result = Web.Fetch(url);
 			downloadHandler.data = result.data;
 			error = result.error;
-			responseCode = result.code;
-			isNetworkError = result.failed;
-			isDone = true;
+			isError = result.failed;
 			return new AsyncOperation(true);
 		}
 
-		public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
 		public void Dispose() { }
 	}
 }
