@@ -24,11 +24,21 @@ public static class Player
 	}
 
 	/// <summary>
-	/// The Nth (0 first) active object of that name, or null.
+	/// The Nth (0 first) active object of that name, or null; with touchable, only one that no
+	/// CanvasGroup above it keeps from touches.
 	/// </summary>
-	public static GameObject Find(string name, int n = 0)
+	public static GameObject Find(string name, int n = 0, bool touchable = false)
 	{
-		return Engine.Objects.Where(p => p.name == name && p.activeInHierarchy).Skip(n).FirstOrDefault();
+		return Engine.Objects.Where(p => p.name == name && p.activeInHierarchy && (!touchable || Touchable(p))).Skip(n).FirstOrDefault();
+	}
+
+	static bool Touchable(GameObject go)
+	{
+		for(Transform t = go.transform ; t != null ; t = t.parent) {
+			var group = t.GetComponent<CanvasGroup>();
+			if(group != null && !group.blocksRaycasts) return false;
+		}
+		return true;
 	}
 
 	/// <summary>
@@ -43,7 +53,7 @@ public static class Player
 		switch(a[0]) {
 		case "click":
 		case "hold":
-			GameObject target = a.Length > 1 ? Find(a[1], v.Length > 1 ? (int)v[1] : 0) : null;
+			GameObject target = a.Length > 1 ? Find(a[1], v.Length > 1 ? (int)v[1] : 0, true) : null;
 			if(target == null) {
 				Console.WriteLine("no active object " + (a.Length > 1 ? a[1] : ""));
 				break;
@@ -110,7 +120,7 @@ public static class Player
 	static void Show()
 	{
 		Console.WriteLine("scene: " + Engine.SceneName);
-		var live = Engine.Objects.Where(p => p.activeInHierarchy).ToList();
+		var live = Engine.Objects.Where(p => p.activeInHierarchy && Touchable(p)).ToList();
 		Console.WriteLine("buttons: " + string.Join(" ", live.Where(p => p.GetComponent<UnityEngine.UI.Button>() != null).Select(p => p.name)));
 		foreach(var t in live.Select(p => p.GetComponent<UnityEngine.UI.Text>()).Where(t => t != null && !string.IsNullOrEmpty(t.text)))
 			Console.WriteLine("text " + t.name + ": " + t.text.Replace("\n", " / "));
