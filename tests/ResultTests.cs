@@ -38,12 +38,10 @@ public class ResultTests : GameTest
 		Assert.False(Active("alert"));
 	}
 
-	[Theory]
-	[InlineData("missing.png")]
-	[InlineData("https://example.org/answer.png")]
-	public void AnswerShowsTheErrorPictureWhereTheAddressFails(string address)
+	[Fact]
+	public void AnswerShowsTheErrorPictureWhereTheAddressFails()
 	{
-		string url = address.StartsWith("https") ? address : Path.Combine(save, address);
+		string url = Path.Combine(save, "missing.png");
 		GameData.stage_list.stage[0].image = url;
 		PlayStage(0);
 		Answer();

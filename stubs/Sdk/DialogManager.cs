@@ -11,8 +11,6 @@ public class DialogManager
 	string decide = "OK", cancel = "Cancel", close = "Close";
 	Action<bool> callback;
 
-	public bool IsOpen { get { return callback != null; } }
-
 	public void SetLabel(string decide, string cancel, string close)
 	{
 		this.decide = decide;
