@@ -32,7 +32,7 @@ public class BootTests : GameTest
 		Assert.True(user[2].locked);
 
 		GameData.SaveGameData();
-		var read = JsonUtility.FromJson<GameData.SaveData>(File.ReadAllText(Path.Combine(save, "game_data.json")));
+		var read = Saved();
 		Assert.Equal(JsonUtility.ToJson(GameData.game_data), JsonUtility.ToJson(read));
 		Assert.False(read.user_stage_data[1].locked);
 	}

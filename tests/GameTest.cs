@@ -38,6 +38,14 @@ public abstract class GameTest : IDisposable
 		return log.ToString().Substring(from);
 	}
 
+	/// <summary>
+	/// A fresh read of the save file.
+	/// </summary>
+	protected GameData.SaveData Saved()
+	{
+		return JsonUtility.FromJson<GameData.SaveData>(File.ReadAllText(Path.Combine(save, "game_data.json")));
+	}
+
 	protected static T Get<T>(string name, int n = 0) where T : Component
 	{
 		return Player.Find(name, n)?.GetComponent<T>();

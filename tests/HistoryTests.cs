@@ -73,7 +73,7 @@ public class HistoryTests : GameTest
 		Run("hold " + Cell + " 0", "wait 2", "click btn_ok");
 		Assert.Equal(0f, popup.alpha);
 		Assert.False(File.Exists(drawn));
-		var saved = JsonUtility.FromJson<GameData.SaveData>(File.ReadAllText(Path.Combine(save, "game_data.json")));
+		var saved = Saved();
 		Assert.Equal("kept0.5.png", Path.GetFileName(saved.answer_list.Single().file_name));
 		Assert.Equal(2, saved.history_delete_cnt);
 		// Both answers log how long the popup was open: 0.5 s of the hold, then the waits.
@@ -109,7 +109,7 @@ public class HistoryTests : GameTest
 			Get<History>("History").StartCoroutine(Watch());
 		string printed = Run("hold " + Cell, "wait 2");
 
-		Assert.Equal(count + 1, JsonUtility.FromJson<GameData.SaveData>(File.ReadAllText(Path.Combine(save, "game_data.json"))).history_delete_cnt);
+		Assert.Equal(count + 1, Saved().history_delete_cnt);
 		Assert.True(pressed > 0);
 		if(delay < 0) {
 			Assert.False(Active("btn_trap_close"));

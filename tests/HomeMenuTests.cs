@@ -69,7 +69,7 @@ public class HomeMenuTests : GameTest
 		Assert.DoesNotContain("InterstitialAd", four);
 
 		Assert.Matches("BannerView hidden[\\s\\S]*InterstitialAd shown full screen[\\s\\S]*closed by the viewer[\\s\\S]*BannerView shown", Run("click btn_start"));
-		var saved = JsonUtility.FromJson<GameData.SaveData>(File.ReadAllText(Path.Combine(save, "game_data.json")));
+		var saved = Saved();
 		Assert.Equal(5, saved.menu_view_cnt);
 
 		var stage = GameData.current_stage;

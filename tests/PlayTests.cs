@@ -12,11 +12,6 @@ public class PlayTests : GameTest
 		return (Texture2D)Get<RawImage>("paint_canvas").texture;
 	}
 
-	GameData.SaveData Saved()
-	{
-		return JsonUtility.FromJson<GameData.SaveData>(File.ReadAllText(Path.Combine(save, "game_data.json")));
-	}
-
 	/// <summary>
 	/// The width of the run of one colour through the pixel, along its row.
 	/// </summary>

@@ -67,7 +67,7 @@ public class ResultTests : GameTest
 		capture.LoadImage(File.ReadAllBytes(kept.file_name));
 		Assert.Equal(drawing.GetPixels().Select(p => p.r), capture.GetPixels().Select(p => p.r));
 
-		var saved = JsonUtility.FromJson<GameData.SaveData>(File.ReadAllText(Path.Combine(save, "game_data.json")));
+		var saved = Saved();
 		Assert.Equal((true, false), (saved.user_stage_data[0].cleared, saved.user_stage_data[1].locked));
 		Assert.Equal(kept.file_name, saved.answer_list.Single().file_name);
 
