@@ -23,19 +23,14 @@ public class TextureScale
 			for (int x = 0 ; x < newWidth ; x++) {
 				float fx = Math.Clamp((x + 0.5f) * w / newWidth - 0.5f, 0, w - 1);
 				int x0 = (int)fx, x1 = Math.Min(x0 + 1, w - 1);
-				Color top = Lerp(src[y1 * w + x0], src[y1 * w + x1], fx - x0);
-				Color bottom = Lerp(src[y0 * w + x0], src[y0 * w + x1], fx - x0);
-				dst[y * newWidth + x] = Lerp(bottom, top, fy - y0);
+				Color top = Color.Lerp(src[y1 * w + x0], src[y1 * w + x1], fx - x0);
+				Color bottom = Color.Lerp(src[y0 * w + x0], src[y0 * w + x1], fx - x0);
+				dst[y * newWidth + x] = Color.Lerp(bottom, top, fy - y0);
 			}
 		}
 
 		tex.Resize(newWidth, newHeight);
 		tex.SetPixels(dst);
 		tex.Apply();
-	}
-
-	static Color Lerp(Color a, Color b, float t)
-	{
-		return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 	}
 }
