@@ -19,7 +19,6 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static List<Component> built;	// components waiting for Awake while a scene builder runs
 		static string pendingScene;
-		static AsyncOperation pendingLoad;
 
 		public static string SceneName { get; private set; }
 		public static IEnumerable<GameObject> Objects => objects.ToArray();
@@ -34,7 +33,6 @@ namespace UnityEngine
 		{
 			RunInitializers(RuntimeInitializeLoadType.BeforeSceneLoad);
 			LoadNow(scene);
-			RunInitializers(RuntimeInitializeLoadType.AfterSceneLoad);
 		}
 
 		public static void Frame()
@@ -85,7 +83,6 @@ namespace UnityEngine
 			starts.Clear();
 			built = null;
 			pendingScene = null;
-			pendingLoad = null;
 			SceneName = null;
 			Time.frameCount = 0;
 		}
@@ -103,21 +100,14 @@ namespace UnityEngine
 
 		// ---- scenes
 
-		internal static AsyncOperation RequestLoad(string name)
-		{
-			pendingLoad?.Complete();
-			pendingScene = name;
-			return pendingLoad = new AsyncOperation(false);
-		}
+		internal static void RequestLoad(string name) => pendingScene = name;
 
 		/// <summary>
 		/// Destroys the roots not kept by DontDestroyOnLoad, runs the builder, then wakes what it made.
 		/// </summary>
 		static void LoadNow(string name)
 		{
-			var load = pendingLoad;
 			pendingScene = null;
-			pendingLoad = null;
 			if (!scenes.TryGetValue(name, out var build)) {
 				Debug.LogError("Scene '" + name + "' is not registered.");
 				return;
@@ -137,7 +127,6 @@ namespace UnityEngine
 			built = null;
 			foreach (var c in list)
 				Sync(c);
-			load?.Complete();
 		}
 
 		static void RunInitializers(RuntimeInitializeLoadType when)
@@ -446,9 +435,9 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		internal AsyncOperation(bool done) { isDone = done; }
-		internal void Complete() => isDone = true;
-		public bool isDone { get; private set; }
+		// Requests and unloads are done at once here.
+		internal AsyncOperation() { }
+		public bool isDone => true;
 	}
 
 	public abstract class CustomYieldInstruction : IEnumerator

@@ -150,7 +150,7 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation(true);
+		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 	}
 
 	/// <summary>
@@ -202,7 +202,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Method)]
 	public class RuntimeInitializeOnLoadMethodAttribute : Attribute
 	{
-		public RuntimeInitializeOnLoadMethodAttribute() : this(RuntimeInitializeLoadType.AfterSceneLoad) { }
 		public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { this.loadType = loadType; }
 		public RuntimeInitializeLoadType loadType { get; set; }
 	}

@@ -118,7 +118,7 @@ namespace UnityEngine.Networking
 			downloadHandler.data = result.data;
 			error = result.error;
 			isError = result.failed;
-			return new AsyncOperation(true);
+			return new AsyncOperation();
 		}
 
 		public void Dispose() { }
