@@ -197,7 +197,7 @@ namespace UnityEngine
 				Call(c, "OnDisable");
 			}
 			if (!go.activeInHierarchy && c is MonoBehaviour owner)
-				StopCoroutines(owner, null);
+				StopCoroutines(owner);
 		}
 
 		internal static void Refresh(GameObject g)
@@ -253,7 +253,7 @@ namespace UnityEngine
 			}
 			c.destroyed = true;
 			if (c is MonoBehaviour m)
-				StopCoroutines(m, null);
+				StopCoroutines(m);
 			if (c.awoken)
 				Call(c, "OnDestroy");
 		}
@@ -333,9 +333,9 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
-			foreach (var co in coroutines.Where(c => ReferenceEquals(c.owner, owner) && (which == null || which(c))).ToArray())
+			foreach (var co in coroutines.Where(c => ReferenceEquals(c.owner, owner)).ToArray())
 				Stop(co);
 		}
 

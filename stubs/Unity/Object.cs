@@ -253,7 +253,7 @@ namespace UnityEngine
 		/// Runs the first step at once, the rest in the frames that follow.
 		/// </summary>
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
+		public void StopAllCoroutines() => Engine.StopCoroutines(this);
 	}
 
 	public class ScriptableObject : Object
