@@ -15,6 +15,7 @@ public class Home : MonoBehaviour {
     [Header("Container")]
     [SerializeField] private Container.SpriteContainer sprite_container;
     [SerializeField] private Container.AudioContainer audio_container;
+    [SerializeField] private AppLink app_link;
 
     [Space(5)]
     [Separator( 4, order: 0 )]
@@ -74,6 +75,7 @@ public class Home : MonoBehaviour {
     /// Review
     /// </summary>
     public void PushReview () {
+        Application.OpenURL( app_link.shareLink );
     }
 
 #endregion

@@ -294,6 +294,7 @@ public class Play : MonoBehaviour {
 	}
 
 	public void PushConfigReview () {
+		Application.OpenURL (app_link.shareLink);
 	}
 
 	public void PushConfigShare () {

@@ -11,6 +11,7 @@ public class HomeMenuTests : GameTest
 	{
 		// The SDK stand-in outlives the boot: Home's next Start must set the id again.
 		HouseAdManager.Instance.AdRegistrationId = null;
+		Assert.Contains("OpenURL: market://details?id=com.example.drawingquiz", Run("click btn_review"));
 		Run("click btn_start");
 		Assert.Equal("Menu", Engine.SceneName);
 		Assert.Contains("[HouseAd] request " + AD.AdManager.instance.unit_id_container.ttad_android, Run("click btn_back"));

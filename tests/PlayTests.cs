@@ -115,6 +115,7 @@ public class PlayTests : GameTest
 		Run("click btn_tutorial_close", "click btn_config");
 		Assert.True(Active("config"));
 		Assert.Contains("OpenURL: https://twitter.com/intent/tweet?text=" + Uri.EscapeDataString("各种事死定了！大家玩吧哈！  #模糊的记忆画"), Run("click btn_config_share"));
+		Assert.Contains("OpenURL: market://details?id=com.example.drawingquiz", Run("click btn_config_review"));
 		Run("click btn_config_close");
 		Assert.False(Active("config"));
 		Run("click btn_config", "click btn_back");
