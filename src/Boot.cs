@@ -33,7 +33,6 @@ public class Boot : MonoBehaviour {
         GameData.LoadStageData();
         GameData.game_data.DataUpdate(GameData.stage_list);
         GameData.SaveGameData();
-        GameData.game_data.already_done_tutorial = false;
         AdSetup();
         AD.AdManager.instance.banner.Show();
         AudioController.instance.PlayBGM(audio_container.bgm, true);

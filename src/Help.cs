@@ -22,7 +22,7 @@ public class Help : MonoBehaviour
     public void PageUpdate()
     {
         page_cnt = Mathf.Clamp(page_cnt, 0, page.Length);
-        page[page_cnt].SetAsFirstSibling();
+        page[page_cnt].SetAsLastSibling();
         left.gameObject.SetActive(page_cnt > 0);
         right.gameObject.SetActive(page_cnt < page.Length - 1);
     }

@@ -94,7 +94,7 @@ public class History : MonoBehaviour {
 	/// 最大リストの数を返します。
 	/// </summary>
 	/// <value>The max image.</value>
-	int max_image { get { return GameData.game_data.answer_list.Count + (3 - GameData.game_data.answer_list.Count % 3); } }
+	int max_image { get { return GameData.game_data.answer_list.Count + (3 - GameData.game_data.answer_list.Count % 3) % 3; } }
 
 	/// <summary>
 	/// Sets the normal and pressed sprites for every button from the sprite container.
@@ -174,7 +174,9 @@ public class History : MonoBehaviour {
 	}
 
 	public void PushListBack() {
-		// The full-view sprite is created anew on every open, so it is destroyed here on close.
+		// The full-view sprite and its texture are created anew on every open, so both are destroyed
+		// here on close.
+		Destroy(view_image.sprite.texture);
 		Destroy(view_image.sprite);
 
 		layer_list.alpha = 1;
@@ -218,15 +220,15 @@ public class History : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Does nothing when there are no cells or no textures; otherwise starts one coroutine for each
+	/// Does nothing when there are no cells; otherwise starts one coroutine for each
 	/// cell, including the padding cells.
 	/// </summary>
 	public IEnumerator UpdateList() {
-		if(images.Length == 0 || tex_list.Count == 0) {
+		if(images.Length == 0) {
 			yield break;
 		}
 
-		for(int i = 0 ; i < max_image ; i++) {
+		for(int i = 0 ; i < images.Length ; i++) {
 			StartCoroutine(ImageUpdate(i));
 		}
 	}
@@ -261,14 +263,14 @@ public class History : MonoBehaviour {
 			images[index].loading_icon.gameObject.SetActive(true);
 			// Waits for texture 0, so padding cells stay hidden until the first drawing has
 			// loaded.
-			while(tex_list[0] == null) {
+			while(tex_list.Count > 0 && tex_list[0] == null) {
 				if(images[index] != null) {
 					images[index].loading_icon.Rotate(Vector3.forward * 15);
 				}
 				yield return null;
 			}
 			images[index].image.texture = null;
-			images[index].image.texture = tex_list[0];
+			images[index].image.texture = tex_list.FirstOrDefault();
 			images[index].image.color = Color.clear;
 		
 			images[index].button.interactable = false;
@@ -300,7 +302,8 @@ public class History : MonoBehaviour {
 			using (WWW www = new WWW("file://" + GameData.FilePath(file_path))) {
 				yield return www;
 				// Each texture is halved in place: a 1000x800 drawing becomes 500x400.
-				tex_list[index] = www.texture;
+				tex.LoadImage(www.bytes);
+				tex_list[index] = tex;
 
 				TextureScale.Bilinear(tex_list[index], tex_list[index].width / 2, tex_list[index].height / 2);
 			}

@@ -411,7 +411,7 @@ public class Play : MonoBehaviour {
 			int w = sprite.texture.width;
 			int h = sprite.texture.height;
 
-			if (www.isError) {
+			if (www.isError || !string.IsNullOrEmpty (www.error)) {
 				Debug.Log (www.error);
 			} else {
 				Debug.Log (www.downloadHandler.text);
@@ -780,7 +780,7 @@ public class Play : MonoBehaviour {
 
 		// The inspector reference takes priority. The scene lookup is used only when none is
 		// assigned.
-		paint_canvas = paint_canvas ?? FindObjectOfType<Paint.Canvas> ();
+		paint_canvas = paint_canvas != null ? paint_canvas : FindObjectOfType<Paint.Canvas> ();
 		paint_canvas.SetPenSize (pen_size [pensize]);
 
 		// UI Setup

@@ -51,6 +51,7 @@ public class HistoryTests : GameTest
 		Assert.Contains("OpenURL: https://twitter.com/intent/tweet?text=" + Uri.EscapeDataString("这是香蕉！ #模糊的记忆画 "), Run("click btn_share"));
 
 		Run("click btn_list_back");
+		Assert.True(full == null);
 		Assert.Equal((1f, 0f), (Get<CanvasGroup>("layer_list").alpha, Get<CanvasGroup>("layer_view").alpha));
 		Run("click btn_back");
 		Assert.Equal("Home", Engine.SceneName);
@@ -82,6 +83,10 @@ public class HistoryTests : GameTest
 		Assert.InRange(saved.trap_history_wait_time[1], 2.5f, 3.1f);
 		Assert.Equal(0.5f, ((Texture2D)Image(0).texture).GetPixel(5, 5).r, 2);
 		Assert.Equal((Color.clear, false), (Image(1).color, Image(1).GetComponent<Button>().interactable));
+
+		// Deleting the last drawing leaves only empty cells.
+		Run("hold " + Cell + " 0", "click btn_ok");
+		Assert.Equal((Color.clear, false), (Image(0).color, Image(0).GetComponent<Button>().interactable));
 	}
 
 	[Theory]

@@ -25,7 +25,8 @@ public class HomeMenuTests : GameTest
 	{
 		void Page(int page, bool left, bool right)
 		{
-			Assert.Equal(0, Player.Find("page" + page).transform.GetSiblingIndex());
+			var pages = Enumerable.Range(0, 3).Select(i => Player.Find("page" + i).transform.GetSiblingIndex()).ToArray();
+			Assert.Equal(pages.Max(), pages[page]);
 			Assert.Equal(left, Active("left"));
 			Assert.Equal(right, Active("right"));
 		}

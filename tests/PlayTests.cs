@@ -101,11 +101,12 @@ public class PlayTests : GameTest
 		Assert.True(Saved().already_done_review);
 		Assert.DoesNotContain("[Dialog]", Again("no"));
 
-		// After a new boot the tutorial shows again, and closing it no longer asks.
+		// After a new boot the tutorial stays seen, and the review is no longer asked.
+		int mark = Log.Length;
 		Player.Start(save);
 		PlayStage(9);
-		Assert.True(Active("tutorial"));
-		Assert.DoesNotContain("[Dialog]", Run("click btn_tutorial_close"));
+		Assert.False(Active("tutorial"));
+		Assert.DoesNotContain("[Dialog]", Log.Substring(mark));
 	}
 
 	[Fact]
