@@ -110,6 +110,13 @@ public class ResultTests : GameTest
 		Assert.Equal(AD.Status.failed, AD.AdManager.instance.adgen_video.status);
 		Assert.False(Active("btn_answer_video"));
 		Assert.True(Active("btn_answer_result"));
+
+		// A new request clears the failure: a show started while it loads plays the video.
+		var video = AD.AdManager.instance.adgen_video;
+		VAMPUnitySDK.initVAMP(video.gameObject, "adgen_android_video");
+		video.RequestView();
+		video.StartCoroutine(video.AdGenVideoShow());
+		Assert.Contains("[VAMP] show", Run("wait 1"));
 	}
 
 	[Theory]

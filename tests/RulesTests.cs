@@ -113,6 +113,17 @@ public class RulesTests : GameTest
 		Assert.True(failed);
 		Assert.False(ads.rectangle.isActive);
 
+		// A close callback before any request, and a show after a failed load, show nothing.
+		new GameObject("banner", typeof(AD.AdMob.AdMobBanner)).GetComponent<AD.AdMob.AdMobBanner>().Show(() => { });
+		ads.interstitial.DestroyView();
+		ads.interstitial.Show(() => { });
+		ads.unit_id_container.admob_android_interstitial = "";
+		ads.interstitial.RequestView(GoogleMobileAds.Api.AdPosition.Center);
+		ads.interstitial.Show();
+		Engine.RunUntilIdle(1);
+		Assert.False(ads.interstitial.isActive);
+		Assert.DoesNotContain("InterstitialAd shown", Log);
+
 		var manager = new GameObject("admob", typeof(AD.AdMobManager)).GetComponent<AD.AdMobManager>();
 		Set(manager, "android_banner", "banner-id");
 		Set(manager, "android_interstitial", "interstitial-id");
@@ -126,7 +137,7 @@ public class RulesTests : GameTest
 		Engine.RunUntilIdle(1);
 		Assert.Equal(new[] {
 			"[Ads] BannerView created 320x50 at Top (banner-id)", "[Ads] BannerView loaded (banner-id)", "[Ads] BannerView shown (banner-id)",
-			"[Ads] InterstitialAd destroyed (interstitial-id)",
+			"[Ads] InterstitialAd destroyed (interstitial-id)", "[Ads] BannerView destroyed (banner-id)",
 			"[Ads] BannerView created 320x50 at Top ()", "[Ads] BannerView failed to load ()", "[Ads] BannerView destroyed ()",
 		}, Log.Substring(mark).Split('\n', System.StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()));
 	}

@@ -31,6 +31,8 @@ namespace AD
 			string adUnitId = "unexpected_platform";
 			#endif
 			
+			if(bannerView != null)
+				DestroyBanner();
 			bannerView = new BannerView(adUnitId, banner_size, position);
 			bannerView.OnAdLoaded += delegate(object sender, System.EventArgs e) {
 				bannerView.Show ();

@@ -54,6 +54,7 @@ namespace AD.AdGen
 			{
 				VAMPUnitySDK.clearLoaded();
 			}
+			status_ = Status.init;
 			VAMPUnitySDK.load();
 		}
 		

@@ -37,6 +37,8 @@ namespace AD.AdMob
 			};
 				bannerView_.OnAdClosed += delegate(object sender, System.EventArgs e) {
 					Debug.Log("OnAdClosed");
+					if(onClose != null)
+						onClose();
 				};
 			bannerView_.OnAdLeavingApplication += delegate(object sender, System.EventArgs e) {
 				Debug.Log("OnAdLeavingApplication");
@@ -79,7 +81,7 @@ namespace AD.AdMob
 		public void Show(System.Action onClose = null)
 		{
 			Debug.Log("Show");
-			if(onClose != null)
+			if(onClose != null && bannerView_ != null)
 			{
 				System.EventHandler<System.EventArgs> onAdClosed = null;
 				onAdClosed = delegate(object sender, System.EventArgs e) {

@@ -59,7 +59,7 @@ namespace AD.AdMob
 		}
         public override void OnClose (System.Action onClose)
         {
-			if(onClose == null)
+			if(onClose == null || interstitial_ == null)
 				return;
 			System.EventHandler<System.EventArgs> onAdClosed = null;
 			onAdClosed = delegate(object sender, System.EventArgs e) {
@@ -73,7 +73,7 @@ namespace AD.AdMob
         }
 		public void Show(System.Action onClose = null)
 		{
-			if(onClose != null)
+			if(onClose != null && interstitial_ != null)
 			{
 				System.EventHandler<System.EventArgs> onAdClosed = null;
 				onAdClosed = delegate(object sender, System.EventArgs e) {
@@ -88,6 +88,9 @@ namespace AD.AdMob
 			if(interstitial_ == null)
 				return;
 			StartCoroutine(LoadingWait(()=>{
+				// A failed load leaves isActive false: there is no ad to show.
+				if(!isActive)
+					return;
 				interstitial_.Show();
 				isActive = true;
 			}));
@@ -97,7 +100,9 @@ namespace AD.AdMob
 		}
 		public virtual string GetAdUnitID()
 		{
-			#if UNITY_ANDROID
+			#if UNITY_IOS
+			return AdManager.instance.unit_id_container.admob_ios_interstitial;
+			#elif UNITY_ANDROID
 			return AdManager.instance.unit_id_container.admob_android_interstitial;
 			#else
 			return "unexpected_platform";
