@@ -533,7 +533,7 @@ public class Play : MonoBehaviour {
 		AD.AdManager.instance.HideAll ();
 
 		StartCoroutine (Fade (() => {
-			result_canvas_image.texture = paint_canvas.GetTexutre ();
+			result_canvas_image.texture = paint_canvas.GetTexture ();
 
 			overlay_canvas.SetActive (false);
 			camera_canvas.SetActive (true);

@@ -61,7 +61,7 @@ public class RulesTests : GameTest
 	{
 		PlayStage(0);
 		var canvas = Object.FindObjectOfType<Paint.Canvas>();
-		var texture = canvas.GetTexutre();
+		var texture = canvas.GetTexture();
 		canvas.SetColor(Color.red);
 		canvas.SetPenSize(1);
 		Run("draw 150 610 150 610");

@@ -148,7 +148,7 @@ namespace Paint{
             return texture.EncodeToPNG();
         }
 
-        public Texture2D GetTexutre(){
+        public Texture2D GetTexture(){
             return texture;
         }
 
