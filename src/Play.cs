@@ -282,8 +282,8 @@ public class Play : MonoBehaviour {
 		PushPenSize (true);
 	}
 
-	public void PushAndo () {
-		paint_canvas.Ando ();
+	public void PushUndo () {
+		paint_canvas.Undo ();
 	}
 	#endregion PEN
 
@@ -722,7 +722,7 @@ public class Play : MonoBehaviour {
 		btn_pen_size.onClick.AddListener (PushPenSize);
 		btn_pen.onClick.AddListener (PushPen);
 		btn_eraser.onClick.AddListener (PushEraser);
-		btn_ando.onClick.AddListener (PushAndo);
+		btn_ando.onClick.AddListener (PushUndo);
 
 		btn_config.onClick.AddListener (PushConfig);
 		btn_config_review.onClick.AddListener (PushConfigReview);
@@ -750,7 +750,7 @@ public class Play : MonoBehaviour {
 		btn_pen_size.onClick.RemoveListener (PushPenSize);
 		btn_pen.onClick.RemoveListener (PushPen);
 		btn_eraser.onClick.RemoveListener (PushEraser);
-		btn_ando.onClick.RemoveListener (PushAndo);
+		btn_ando.onClick.RemoveListener (PushUndo);
 
 		btn_config.onClick.RemoveListener (PushConfig);
 		btn_config_close.onClick.RemoveListener (PushConfigClose);

@@ -80,7 +80,7 @@ public class RulesTests : GameTest
 		// middle one.
 		Set(canvas, "limit", 2);
 		Run("draw 150 610 150 610", "draw 160 610 160 610", "draw 170 610 170 610");
-		canvas.Ando();
+		canvas.Undo();
 		Assert.Equal(new[] { Color.white, Color.red, Color.white }, new[] { 10, 20, 30 }.Select(x => texture.GetPixel(x, 10)));
 	}
 

@@ -122,7 +122,7 @@ namespace Paint{
             color = col;
         }
 
-        public void Ando(){
+        public void Undo(){
             if (log.Count <= 0){ return; }
             log.RemoveAt(log.Count-1);
             // Clear opens and closes its own Begin/End, so it runs before the replay's Begin.
