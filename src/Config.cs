@@ -7,7 +7,7 @@ public class Config {
 	/// Reference screen size of 640 x 1136.
 	/// </summary>
 	public const float Width = 640f;
-	public const float heigth = 1136f;
+	public const float Height = 1136f;
 
 	public const int TRAP_RECTANGLE = 3;
 	public const int TRAP_INTERSTITIAL = 5;

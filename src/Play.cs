@@ -434,7 +434,7 @@ public class Play : MonoBehaviour {
 			// Scales the answer image to fill the height left in a 1136-unit reference layout
 			// after the parent's height is taken off. For example, with a parent height of 136,
 			// size is 1000; a 500x2000 image gives ratio 2, so the width is 250.
-			var size = 1136f - Mathf.Abs (parent.sizeDelta.y);
+			var size = Config.Height - Mathf.Abs (parent.sizeDelta.y);
 			// h falls back to the error sprite's height when the download fails, so ratio is never
 			// computed from a missing texture.
 			var ratio = h / size;
