@@ -436,7 +436,7 @@ public class History : MonoBehaviour {
 					
 					// The advert is shown on every third count: with a count of 2, (2 + 1) % 3 ==
 					// 0.
-					if((GameData.game_data.history_delete_cnt + 1) % 3 == 0) {
+					if((GameData.game_data.history_delete_cnt + 1) % Config.TRAP_RECTANGLE == 0) {
 
 						if(trap_ienumerator != null) trap_ienumerator = null;
 

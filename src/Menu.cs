@@ -66,7 +66,7 @@ public class Menu : MonoBehaviour {
 
 		// A full-screen advert is shown on every fifth menu visit; the banner is hidden while it
 		// shows and comes back when it closes.
-		if(GameData.game_data.menu_view_cnt % 5 == 0) {
+		if(GameData.game_data.menu_view_cnt % Config.TRAP_INTERSTITIAL == 0) {
 			AD.AdManager.instance.banner.Hide();
 			AD.AdManager.instance.interstitial.RequestView(GoogleMobileAds.Api.AdPosition.Center, () => {
 				AD.AdManager.instance.interstitial.Show();

@@ -209,7 +209,7 @@ public class Play : MonoBehaviour {
 			// Every tenth stage (stage_id 9, 19, ...) asks for a review, until the player has
 			// agreed once. The same rule appears in Awake for players who have already seen the
 			// tutorial.
-			if ((GameData.current_stage.stage_id + 1) % 10 == 0) {
+			if ((GameData.current_stage.stage_id + 1) % Config.REVIEW_DIALOG == 0) {
 				DialogManager.Instance.SetLabel ("写！", "不要", "Close");
 				DialogManager.Instance.ShowSelectDialog ("这个势头请明亮回顾", "★谢谢玩★", (result) => {
 					if (result) {
@@ -352,7 +352,7 @@ public class Play : MonoBehaviour {
 				// Every tenth stage offers a video before the result button, unless the video ad
 				// has already failed to load. The video button replaces the result button until
 				// the ad finishes, closes or fails (see PushCM).
-				if ((GameData.current_stage.stage_id + 1) % 10 == 0) {
+				if ((GameData.current_stage.stage_id + 1) % Config.MOVIE_AD == 0) {
 					btn_answer_video.gameObject.SetActive (true);
 					btn_answer_result.gameObject.SetActive (false);
 				}
@@ -376,13 +376,13 @@ public class Play : MonoBehaviour {
 			// One below the cap of 80 checked just after GameData.game_data.Answer(): warns that
 			// this stage's drawing is the last one the history can take. PushResult only saves
 			// while the count is under 80.
-			if (GameData.game_data.answer_list.Count == 79) {
+			if (GameData.game_data.answer_list.Count == Config.HISTORY_MAX - 1) {
 				alert_msg.text = "达到最大保存数了！\n从「历史」删除你不要的画！";
 				alert.SetActive (true);
 			}
 			// At 80 or more the drawing is not captured or saved, so the alert tells the player to
 			// free space in the history.
-			if (GameData.game_data.answer_list.Count >= 80) {
+			if (GameData.game_data.answer_list.Count >= Config.HISTORY_MAX) {
 				alert_msg.text = "失败了保存到历史！\n从「历史」删除你不要的画！";
 				alert.SetActive (true);
 			}
@@ -554,7 +554,7 @@ public class Play : MonoBehaviour {
 			// Captures and saves only while the history holds fewer than 80 drawings, matching the
 			// alerts in PushAnswer. At the cap the stage is still cleared, but no image is
 			// attached to the share message.
-			if (GameData.game_data.answer_list.Count < 80) {
+			if (GameData.game_data.answer_list.Count < Config.HISTORY_MAX) {
 				// screen capture
 				Vector3[] corners = new Vector3[4];
 				result_canvas_image.rectTransform.GetWorldCorners (corners);
@@ -667,7 +667,7 @@ public class Play : MonoBehaviour {
 
 		// The video ad is requested only on every tenth stage, which is the only place PushAnswer
 		// offers it.
-		if ((GameData.current_stage.stage_id + 1) % 10 == 0) {
+		if ((GameData.current_stage.stage_id + 1) % Config.MOVIE_AD == 0) {
 			AD.AdManager.instance.adgen_video.RequestView (() => {
 			}, null);
 		}
@@ -699,7 +699,7 @@ public class Play : MonoBehaviour {
 			FBase.FirebaseAnalytics.LogEvent (string.Format ("TUTORIAL_OPEN"));
 			GameData.game_data.already_done_tutorial = true;
 		} else if (!GameData.game_data.already_done_review) {
-			if ((GameData.current_stage.stage_id + 1) % 10 == 0) {
+			if ((GameData.current_stage.stage_id + 1) % Config.REVIEW_DIALOG == 0) {
 				DialogManager.Instance.SetLabel ("写！", "不要", "Close");
 				DialogManager.Instance.ShowSelectDialog ("这个势头请明亮回顾", "★谢谢玩★", (result) => {
 					if (result) {
