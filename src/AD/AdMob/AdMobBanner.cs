@@ -73,7 +73,7 @@ namespace AD.AdMob
 			#endif
 		}
 
-		public virtual AdType GetType()
+		public virtual AdType GetAdType()
 		{
 			return AdType.banner;
 		}

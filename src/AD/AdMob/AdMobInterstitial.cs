@@ -108,7 +108,7 @@ namespace AD.AdMob
 			return "unexpected_platform";
 			#endif
 		}
-		public virtual AdType GetType()
+		public virtual AdType GetAdType()
 		{
 			return AdType.interstitial;
 		}

@@ -12,7 +12,7 @@ namespace AD.AdMob
 			return "unexpected_platform";
 			#endif
 		}
-		public override AdType GetType()
+		public override AdType GetAdType()
 		{
 			return AdType.rectangle;
 		}
