@@ -156,9 +156,9 @@ public class History : MonoBehaviour {
 
 		string file_name = GameData.game_data.answer_list[index].file_name;
 		
-		byte[] path = GameData.LoadImage(file_name);
+		byte[] data = GameData.LoadImage(file_name);
 		
-		tex.LoadImage(path);
+		tex.LoadImage(data);
 
 		view_image.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f);
 
