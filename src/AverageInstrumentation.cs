@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// Sliding window of the last max_recode values, e.g. max 3 after adding 1, 2, 3, 4 holds 2, 3, 4
+/// Sliding window of the last max_record values, e.g. max 3 after adding 1, 2, 3, 4 holds 2, 3, 4
 /// and averages 3.
 /// </summary>
 public class AverageInstrumentation
@@ -10,23 +10,23 @@ public class AverageInstrumentation
 	/// <summary>
 	/// The list is used as given, not copied, so outside changes to it alter the average.
 	/// </summary>
-	public AverageInstrumentation(int max_recode, List<float> list)
+	public AverageInstrumentation(int max_record, List<float> list)
 	{
-		this.max_recode = max_recode;
+		this.max_record = max_record;
 		this.list       = list;
 	}
-	public AverageInstrumentation(int recode = 5)
+	public AverageInstrumentation(int record = 5)
 	{
-		max_recode = recode;
-		list       = new List<float>(max_recode);
+		max_record = record;
+		list       = new List<float>(max_record);
 	}
 	/// <summary>
-	/// max_recode must be at least 1; with 0 the first Add calls RemoveAt(0) on an empty list and
+	/// max_record must be at least 1; with 0 the first Add calls RemoveAt(0) on an empty list and
 	/// throws.
 	/// </summary>
 	public void Add(float value)
 	{
-		if (list.Count >= max_recode)
+		if (list.Count >= max_record)
 			list.RemoveAt(0);
 		list.Add(value);
 	}
@@ -41,11 +41,11 @@ public class AverageInstrumentation
 		get { return (list.Count > 0) ? list.Select(s => s).Average() : (0f); }
 	}
 
-	public int recode_cnt
+	public int record_cnt
 	{
 		get { return list.Count; }
 	}
 
-	public int max_recode    { get; private set; }
+	public int max_record    { get; private set; }
 	public List<float> list { get; private set; }
 }
