@@ -38,7 +38,7 @@ public class AverageInstrumentation
 	public float average
 	{
 		// An empty window averages to 0 instead of letting Average throw.
-		get { return (list.Count > 0) ? list.Select(s => s).Average() : (0f); }
+		get { return (list.Count > 0) ? list.Average() : (0f); }
 	}
 
 	public int record_cnt

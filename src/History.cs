@@ -360,7 +360,7 @@ public class History : MonoBehaviour {
 
 			// Fills the list with nulls up to the drawing count, so CreateSprites can assign by
 			// index and ImageUpdate can wait on null.
-			tex_list = new List<Texture2D>(new Texture2D[GameData.game_data.answer_list.Count].ToList());
+			tex_list = new List<Texture2D>(new Texture2D[GameData.game_data.answer_list.Count]);
 			StartCoroutine(CreateSprites());
 			
 			// Safe to start before the cells exist, because ImageUpdate waits until images[index]
@@ -474,7 +474,7 @@ public class History : MonoBehaviour {
 		// The delay is the average logged time less 0.2 s, kept between 0 and 1: an average of 0.9
 		// gives 0.7 s. With no logs the delay is 0.5 s.
 		float wait = GameData.game_data.trap_history_wait_time.Count > 0 ? 
-			Mathf.Clamp01(GameData.game_data.trap_history_wait_time.Select(s => s).Average() - 0.2f) : 0.5f;
+			Mathf.Clamp01(GameData.game_data.trap_history_wait_time.Average() - 0.2f) : 0.5f;
 		
 		wait = Mathf.Clamp01(wait);
 
